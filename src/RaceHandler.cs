@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RaceHandler : MonoBehaviour
+{
+    public GameObject wings;
+}

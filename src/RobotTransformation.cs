@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RobotTransformation : MonoBehaviour
+{
+    public static bool isTransformed;
+    public static string transformationMode;
+}

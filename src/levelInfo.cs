@@ -27,9 +27,7 @@ public class levelInfo : MonoBehaviour
     public void StartGame()
     {
         FindObjectOfType<menus>().btnClicked.Play();
-        // Gameplay's levelSpawner overwrites selectedLevel with LevelSelection.LevelSelect, so
-        // this value is not what gets spawned.
-        Constants.selectedLevel = levelNumb;
+        LevelSelection.LevelSelect = levelNumb;
         SceneManager.LoadSceneAsync("LoadingScene");
     }
 }

@@ -78,6 +78,91 @@ public class JobTests
     }
 
     [Fact]
+    public void IntroCountsDownThenReleasesThePlayer()
+    {
+        Open(1);
+        PlayerPrefs.SetInt("Miles", 7);
+        Run("Level1 StartGame", "wait 0", "wait 0", "wait 3");
+        Assert.Equal(7, Of<RCC_CarControllerV3>("Player").miles);
+        Assert.Equal("Miles: 7", Text("milesText"));
+        Assert.True(Active("lookText") && Active("moveText"));
+        Assert.False(On<Camera>("MissionDetailsCamera"));
+        Assert.True(On<Camera>("MainCamera") && On<Image>("Fader") && On<ImageFader>("Fader"));
+        Run("wait 3");
+        Assert.False(On<Image>("Fader"));
+        Assert.Equal("3", Text("countdown"));
+        Run("wait 4");
+        Assert.False(Active("countdown") || Active("lookText") || Active("moveText"));
+        Assert.Equal(RigidbodyConstraints.None, Of<Rigidbody>("Player").constraints);
+        Assert.True(On<RCC_AICarController>("AICar"));
+        Run("wait 1");
+        Assert.Equal(59f / 60, Of<Image>("timeBar").fillAmount, 3);
+    }
+
+    [Fact]
+    public void DoneShowsTheMainCameraAndMiniMap()
+    {
+        Play(1);
+        Run("HUD OnDonePressed");
+        Assert.True(On<Camera>("MainCamera") && On<Canvas>("RCCCanvas") && On<RCC_AICarController>("AICar") && Active("miniMap"));
+        Assert.False(On<Camera>("MissionDetailsCamera") || Active("missionDetails"));
+    }
+
+    [Fact]
+    public void ScoreLabelsShowSavedCoins()
+    {
+        Play(1);
+        PlayerPrefs.SetInt("cash", 70);
+        Run("wait 0");
+        Assert.All(new[] { "CashWallet0", "CashWallet1" }, name => Assert.Equal("Total Score: 70", Text(name)));
+    }
+
+    [Fact]
+    public void PauseHoldsTheIntroUntilResumed()
+    {
+        Play(1);
+        Run("HUD PauseGame", "wait 5");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Active("pauseScreen") && On<Camera>("MissionDetailsCamera"));
+        Run("HUD ResumeGame", "wait 3");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Active("pauseScreen") || On<Camera>("MissionDetailsCamera"));
+    }
+
+    [Fact]
+    public void CarPanelsOpenAndClose()
+    {
+        Play(1);
+        string[] presses = { "CarOnePressed", "CarTwoPressed", "CarThreePressed" };
+        for (int i = 0; i < 3; i++)
+        {
+            Run("HUD " + presses[i]);
+            Assert.True(Active("panelcar" + (i + 1)));
+            Assert.Equal(0, Time.timeScale);
+            Assert.False(On<Canvas>("RCCCanvas"));
+            Run("HUD CarPanelBack");
+            Assert.False(Active("panelcar1") || Active("panelcar2") || Active("panelcar3"));
+            Assert.True(On<Canvas>("RCCCanvas") && Time.timeScale == 1);
+        }
+    }
+
+    [Fact]
+    public void FlyThenDrive()
+    {
+        Play(1);
+        Run("HUD OnFlyBtnPressed", "wait 2");
+        Assert.Equal(Vector3.one, Get("Wings").transform.localScale);
+        Assert.True(Active("FlyingCanvas") && Active("Trails") && On<FlyingBusScript>("Player") && On<Camera>("FlyingCamera"));
+        Assert.False(On<Camera>("MainCamera") || On<Canvas>("RCCCanvas"));
+        Of<Slider>("LiftControls").value = 1;
+        Run("HUD OnDrivingModePressed", "wait 2");
+        Assert.Equal(0.2f, Get("Wings").transform.localScale.y, 4);
+        Assert.Equal(0.5f, Of<Slider>("LiftControls").value);
+        Assert.False(Active("FlyingCanvas") || Active("Trails") || On<FlyingBusScript>("Player") || On<Camera>("FlyingCamera"));
+        Assert.True(On<Camera>("MainCamera") && On<Canvas>("RCCCanvas"));
+    }
+
+    [Fact]
     public void AfterAWinNextRetryAndMenu()
     {
         Play(2);
@@ -99,5 +184,96 @@ public class JobTests
         Assert.Equal("Gameplay", Engine.scene);
         Assert.NotSame(hud, Object.FindObjectOfType<hudscript>());
         Assert.StartsWith("Collect the passenger", Text("instructions"));
+    }
+
+    [Theory]
+    [InlineData(0, "you are better than 20%")]
+    [InlineData(120, "you are better than 40%")]
+    [InlineData(400, "you are better than 80%")]
+    public void LevelCompleteMotivatesBySavedCash(int cash, string motivation)
+    {
+        Play(1);
+        PlayerPrefs.SetInt("cash", cash);
+        Run("HUD DisplayLevelComplete");
+        Assert.Equal(motivation, Text("motivationText"));
+        Assert.Equal(cash + 50, gameData.GetCoins());
+        Assert.Equal("Score Earned: 50", Text("ScoreText"));
+        Assert.True(Active("levelComplete") && !Active("gameScreen") && !Active("miniMap"));
+    }
+
+    [Fact]
+    public void LevelCompleteUnlocksForwardOnly()
+    {
+        Play(5);
+        Run("HUD displayCompleteWait", "wait 1");
+        Assert.False(Active("levelComplete"));
+        Run("wait 1");
+        Assert.Equal(6, PlayerPrefs.GetInt("LevelOpen"));
+        Assert.Equal(2, PlayerPrefs.GetInt("MissionOpen"));
+        Play(2, 5);
+        Run("HUD DisplayLevelComplete");
+        Assert.Equal(5, PlayerPrefs.GetInt("LevelOpen"));
+        Assert.Equal(0, PlayerPrefs.GetInt("MissionOpen"));
+    }
+
+    [Theory]
+    [InlineData(1, 2, true)]
+    [InlineData(1, 1, false)]
+    [InlineData(3, 2, false)]
+    public void EnemyGapWinsOnlyWhenAllAreKilled(int level, int killed, bool wins)
+    {
+        Play(level);
+        Constants.totalEnemies = 2;
+        Constants.enemiesKilled = killed;
+        Run("HUD enemyGapCall", "wait 1");
+        Assert.False(Active("levelComplete"));
+        Run("wait 1");
+        Constants.totalEnemies = 0;
+        Assert.Equal(wins, Active("levelComplete"));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PlayerGapFailsUnlessWon(bool won)
+    {
+        Play(1);
+        Run("HUD OnDonePressed", won ? "HUD DisplayLevelComplete" : "wait 0", "HUD playerGapCall", "wait 2");
+        Assert.Equal(!won, Active("levelFailed"));
+        Assert.Equal(won, On<RCC_AICarController>("AICar"));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TimeRunsOutUnlessWon(bool won)
+    {
+        hudscript hud = Play(1);
+        hud.totalTime = 2;
+        Run(won ? "HUD DisplayLevelComplete" : "wait 0", "wait 14");
+        Assert.Equal(0, Of<Image>("timeBar").fillAmount);
+        Assert.Equal(!won, Active("timesUp"));
+        Assert.Equal(won, On<EnemyAI>("Enemy") && On<NavMeshAgent>("Enemy"));
+        Assert.Equal(won, On<enemyCopterAI>("EnemyCopter") && On<NavMeshAgent>("EnemyCopter"));
+    }
+
+    [Fact]
+    public void HealthBarFillsFromHealth()
+    {
+        Play(1);
+        Run("HUD UpdatHealthBar 25");
+        Assert.Equal(0.25f, Of<Image>("healthBar").fillAmount);
+    }
+
+    [Fact]
+    public void RewardLabelsShowTheReward()
+    {
+        hudscript hud = Play(1);
+        hud.reward = 30;
+        PlayerPrefs.SetInt("RewardCoin", 10);
+        Run("HUD UpdateScore", "HUD UpdateCompleteScore");
+        Assert.Equal("30", Text("hudtext"));
+        Assert.Equal("30", Text("completeReward"));
+        Assert.Equal(40, gameData.GetRewardCoin());
     }
 }

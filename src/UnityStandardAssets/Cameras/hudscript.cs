@@ -114,6 +114,7 @@ namespace UnityStandardAssets.Cameras
             StartCoroutine(MissionDetailsCameraDisable());
             lookText.SetActive(true);
             moveText.SetActive(true);
+            StartCoroutine(touchDisplayDisable());
             ConsoliGSSUtills.hideBanner();
             RobotTransformation.isTransformed = false;
 
@@ -322,6 +323,7 @@ namespace UnityStandardAssets.Cameras
             countdown.gameObject.SetActive(false);
             // Clearing every constraint is what releases the player to move after "GO!".
             player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+            StartCoroutine(timer());
             // Enemy AI cars are switched on only once the countdown ends, so they cannot start
             // ahead of the player.
             RCC_AICarController[] enem = FindObjectsOfType<RCC_AICarController>();
@@ -383,8 +385,7 @@ namespace UnityStandardAssets.Cameras
             gameData.AddCoins(50);
             levelComplete.SetActive(true);
             gameScreen.SetActive(false);
-            // Reads the saved "cash" value, not the coins just added; values from 150 to 199 match
-            // no branch and keep the previous text.
+            // Reads the saved "cash" value, which already holds the coins just added.
             if (PlayerPrefs.GetInt("cash") >= 0 && PlayerPrefs.GetInt("cash") < 50)
             {
                 motivationText.text = "you are better than 10%";
@@ -397,7 +398,7 @@ namespace UnityStandardAssets.Cameras
             {
                 motivationText.text = "you are better than 30%";
             }
-            else if (PlayerPrefs.GetInt("cash") >= 200 && PlayerPrefs.GetInt("cash") < 250)
+            else if (PlayerPrefs.GetInt("cash") >= 150 && PlayerPrefs.GetInt("cash") < 250)
             {
                 motivationText.text = "you are better than 40%";
             }
@@ -482,6 +483,7 @@ namespace UnityStandardAssets.Cameras
 
         public void UpdatHealthBar(float currentHealth)
         {
+            healthBar.fillAmount = currentHealth / totalHealth;
             // The inner check for zero can never pass because the outer check excludes 0, so the
             // timer call below never runs.
             if (currentHealth <= 30f && currentHealth > 0f)

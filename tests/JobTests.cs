@@ -276,4 +276,117 @@ public class JobTests
         Assert.Equal("30", Text("completeReward"));
         Assert.Equal(40, gameData.GetRewardCoin());
     }
+
+    [Fact]
+    public void MeleeCyclesAndIgnoresTapsWhileOnePlays()
+    {
+        Play(1);
+        Animator animator = Of<Animator>("Player");
+        Run("HUD PunchBtnPressed", "HUD PunchBtnPressed");
+        Assert.Equal("punch", animator.state);
+        foreach (string state in new[] { "kick", "DoublePunch", "punch" })
+        {
+            Run("wait 1", "HUD PunchBtnPressed");
+            Assert.Equal(state, animator.state);
+        }
+        Run("wait 1", "HUD KickBtnPressed");
+        Assert.Equal("kick", animator.state);
+        Run("HUD BatbtnPressed");
+        Assert.Equal("throw", animator.state);
+        Run("HUD ShootBtnPressed true");
+        Assert.True(animator.bools["isShooting"]);
+        Run("HUD ShootBtnPressed false");
+        Assert.False(animator.bools["isShooting"]);
+    }
+
+    [Fact]
+    public void ZoomShowsTheCrosshair()
+    {
+        Play(1);
+        Run("HUD onZoomPressed");
+        Assert.True(Active("crossHair") && On<Camera>("zoomCam"));
+        Assert.False(Active("lookAroundTouchPad"));
+    }
+
+    [Fact]
+    public void GunDropLetsTheRifleFall()
+    {
+        Play(1);
+        Run("HUD onZoomPressed", "HUD GunDrop");
+        Assert.Equal(2, Of<Rigidbody>("Rifle").mass);
+        Assert.True(On<BoxCollider>("Rifle"));
+        Assert.Null(Get("Rifle").transform.parent);
+        Assert.False(Of<Animator>("Player").bools["RifleReady"] || Of<CameraZoomIn>("MainCamera").isZoomed || On<Camera>("zoomCam"));
+        Assert.False(Active("zoomBtn") || Active("ShootBtn") || Active("dropRifleButton") || Active("crossHair"));
+        Assert.True(Active("PunchBtn") && Active("KickBtn") && Active("lookAroundTouchPad"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void FireSendsABulletFromEachSpawnPoint(bool onTarget)
+    {
+        Play(1);
+        Run(onTarget ? "wait 0" : "Building SetActive false", "HUD DoFire");
+        GameObject[] bullets = Engine.objects.Where(g => g.name == "Bullet(Clone)").ToArray();
+        Assert.Equal(new[] { new Vector3(-1, 2, -9), new Vector3(1, 2, -9) }, bullets.Select(b => b.transform.position));
+        foreach (GameObject bullet in bullets)
+        {
+            Assert.Same(Get("HUD"), bullet.GetComponent<BulletScript>().fireSource);
+            Vector3 toHit = (new Vector3(0, 2, 25) - bullet.transform.position).normalized * 100;
+            Vector3 expected = onTarget ? toHit : new Vector3(0, 0, 0);
+            Assert.True((bullet.GetComponent<Rigidbody>().velocity - expected).magnitude < 0.01f);
+        }
+        Run("wait 5");
+        Assert.DoesNotContain(Engine.objects, g => g.name == "Bullet(Clone)");
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RobotShootsAtTheCrosshair(bool onTarget)
+    {
+        Play(1);
+        Run(onTarget ? "wait 0" : "Building SetActive false", "Player bulletInstantiate");
+        Transform player = Get("Player").transform;
+        GameObject bullet = Engine.objects.FirstOrDefault(g => g.name == "RobotBullet(Clone)");
+        Assert.Equal(onTarget, bullet != null);
+        Vector3 toHit = (new Vector3(0, 2, 25) - player.position).normalized;
+        Assert.True(((onTarget ? toHit : new Vector3(1, 0, 0)) - player.forward).magnitude < 0.01f);
+        if (onTarget)
+        {
+            Assert.Same(player.gameObject, bullet.GetComponent<BulletScript>().fireSource);
+            Assert.True((bullet.GetComponent<Rigidbody>().velocity - toHit * 100).magnitude < 0.01f);
+        }
+    }
+
+    [Theory]
+    [InlineData(false, null, "robotControls")]
+    [InlineData(true, "bike", "bikeControls")]
+    [InlineData(true, "car", "carControls")]
+    [InlineData(true, "heli", "heliControls")]
+    [InlineData(true, "boat", null)]
+    public void HideAndShowUIForTheMode(bool transformed, string mode, string shown)
+    {
+        string[] controls = { "robotControls", "bikeControls", "carControls", "heliControls", "GamePlayObjects0" };
+        Play(1);
+        Run("HUD HideUI");
+        Assert.DoesNotContain(controls, Active);
+        RobotTransformation.isTransformed = transformed;
+        RobotTransformation.transformationMode = mode;
+        Run("HUD ShowUI");
+        Assert.Equal(controls.Select(c => c == shown || c == "GamePlayObjects0"), controls.Select(Active));
+    }
+
+    [Fact]
+    public void PickUpThenThrow()
+    {
+        hudscript hud = Play(1);
+        Run("HUD PickUpBtnPressed");
+        Assert.True(hud.pickBtnIsPressed && Active("ObjThrowBtn"));
+        Assert.False(Active("ObjPickBtn"));
+        Run("HUD OnThrowPressed");
+        Assert.True(hud.ThrowBtnPressed);
+        Assert.False(Active("ObjThrowBtn"));
+    }
 }

@@ -91,16 +91,7 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(GameObject obj, float t)
-        {
-            float end = Engine.time + t;
-            Engine.tickers.Add(() =>
-            {
-                if (Engine.time < end - 1e-4f) return true;
-                Engine.Remove(obj);
-                return false;
-            });
-        }
+        public static void Destroy(GameObject obj, float t) => Engine.After(t, () => Engine.Remove(obj));
 
         // Components of active scene objects, enabled or not.
         public static T[] FindObjectsOfType<T>() where T : Component =>
@@ -298,6 +289,18 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToList()) Refresh(g);
         }
 
+        // Runs the action once that much scaled time has passed.
+        internal static void After(float seconds, Action action)
+        {
+            float end = time + seconds;
+            tickers.Add(() =>
+            {
+                if (time < end - 1e-4f) return true;
+                action();
+                return false;
+            });
+        }
+
         // Takes an object out of the scene: an asset, such as a prefab or loaded level data.
         public static GameObject Asset(GameObject g)
         {
@@ -489,11 +492,9 @@ namespace UnityEngine
         {
             state = name;
             float end = until = Engine.time + 1;
-            Engine.tickers.Add(() =>
+            Engine.After(1, () =>
             {
-                if (Engine.time < end - 1e-4f) return true;
                 if (until == end) state = "";
-                return false;
             });
         }
 

@@ -99,6 +99,7 @@ public static class Scenes
         crossHair.transform.position = V(640, 360, 0);
         GameObject zoomCam = Camera("zoomCam", false);
 
+        Add<RCC_AICarController>(Obj("AICar"), false).gameObject.AddComponent<RCC_CarControllerV3>();
         GameObject player = Obj("Player", false);
         player.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
         player.AddComponent<RaceHandler>().wings = Obj("Wings", true, player);
@@ -143,7 +144,6 @@ public static class Scenes
         GameObject fader = Obj("Fader");
         Add<Image>(fader, false);
         Add<ImageFader>(fader, false);
-        Add<RCC_AICarController>(Obj("AICar"), false);
         Obj("Enemy").AddComponent<EnemyAI>().gameObject.AddComponent<NavMeshAgent>();
         Obj("EnemyCopter").AddComponent<enemyCopterAI>().gameObject.AddComponent<NavMeshAgent>();
     }

@@ -104,10 +104,9 @@ namespace UnityStandardAssets.Cameras
             // Requires the player to carry a RaceHandler; the wings are scaled later by the fly
             // and drive buttons.
             wings=player.GetComponent<RaceHandler>().wings;
-            // Both mileage fields are seeded from saved miles, but only on the first
-            // RCC_CarControllerV3 in the scene, which need not be the player's car.
-            FindObjectOfType<RCC_CarControllerV3>().miles=gameData.GetMiles() ;
-            FindObjectOfType<RCC_CarControllerV3>().milesDriven=gameData.GetMiles();
+            // Both mileage fields of the player's car are seeded from saved miles.
+            player.GetComponent<RCC_CarControllerV3>().miles=gameData.GetMiles() ;
+            player.GetComponent<RCC_CarControllerV3>().milesDriven=gameData.GetMiles();
             punchBtnPressedCount = 0;
             // Starts the intro chain: 3 s on the mission camera, a 3 s fade, then a 3-2-1-GO
             // countdown before the player is released.

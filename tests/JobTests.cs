@@ -334,7 +334,7 @@ public class JobTests
         {
             Assert.Same(Get("HUD"), bullet.GetComponent<BulletScript>().fireSource);
             Vector3 toHit = (new Vector3(0, 2, 25) - bullet.transform.position).normalized * 100;
-            Vector3 expected = onTarget ? toHit : new Vector3(0, 0, 0);
+            Vector3 expected = onTarget ? toHit : new Vector3(0, 0, 100);
             Assert.True((bullet.GetComponent<Rigidbody>().velocity - expected).magnitude < 0.01f);
         }
         Run("wait 5");

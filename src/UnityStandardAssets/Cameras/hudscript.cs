@@ -667,14 +667,13 @@ namespace UnityStandardAssets.Cameras
                 GameObject bullet = Instantiate(bulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
                 bullet.GetComponent<BulletScript>().fireSource = this.gameObject;
                 // Each bullet is aimed at whatever the crosshair ray hits within 10000 units; on a
-                // miss it keeps its spawn rotation and no velocity is set.
+                // miss it keeps its spawn rotation.
                 if (Physics.Raycast(ray.origin, ray.direction, out hit, 10000))
                 {
                     bullet.transform.LookAt(hit.point);
-                    // Speed is 5000 × fixedDeltaTime; at the default 0.02 that is 100 units/s.
-                    bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * 5000 * Time.fixedDeltaTime;
-
                 }
+                // Speed is 5000 × fixedDeltaTime; at the default 0.02 that is 100 units/s.
+                bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * 5000 * Time.fixedDeltaTime;
                 // Every bullet is destroyed after 5 s whether or not it hit anything.
                 Destroy(bullet, 5.0f);
             }

@@ -8,9 +8,9 @@ public class levelInitializer : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        int tempVal = gameData.GetCurrentLevel();
+        int openLevels = gameData.GetCurrentLevel();
         // Opens the first N buttons; a saved level above levels.Length throws.
-        for (int i = 0; i < tempVal; i++)
+        for (int i = 0; i < openLevels; i++)
         {
             levels[i].GetComponent<Button>().interactable = true;
         }

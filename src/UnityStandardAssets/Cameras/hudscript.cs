@@ -325,8 +325,8 @@ namespace UnityStandardAssets.Cameras
             StartCoroutine(timer());
             // Enemy AI cars are switched on only once the countdown ends, so they cannot start
             // ahead of the player.
-            RCC_AICarController[] enem = FindObjectsOfType<RCC_AICarController>();
-            foreach (RCC_AICarController e in enem)
+            RCC_AICarController[] enemyCars = FindObjectsOfType<RCC_AICarController>();
+            foreach (RCC_AICarController e in enemyCars)
             {
                 e.GetComponent<RCC_AICarController>().enabled = true;
             }

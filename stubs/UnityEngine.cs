@@ -229,7 +229,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal int frame;
-        internal float resume;
+        internal double resume;
     }
 
     public class WaitForSeconds
@@ -248,7 +248,7 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Func<bool>> tickers = new List<Func<bool>>();
-        internal static float time;
+        internal static double time;
         internal static int frame;
         internal static bool building;
         internal static string pending;
@@ -292,7 +292,7 @@ namespace UnityEngine
         // Runs the action once that much scaled time has passed.
         internal static void After(float seconds, Action action)
         {
-            float end = time + seconds;
+            double end = time + seconds;
             tickers.Add(() =>
             {
                 if (time < end - 1e-4f) return true;
@@ -483,7 +483,7 @@ namespace UnityEngine
     {
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public string state = "";
-        float until;
+        double until;
 
         public void SetBool(string name, bool value) => bools[name] = value;
 
@@ -491,7 +491,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             state = name;
-            float end = until = Engine.time + 1;
+            double end = until = Engine.time + 1;
             Engine.After(1, () =>
             {
                 if (until == end) state = "";

@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays through the host's scenes and typed commands, as a player would.
-public class JobTests
+public class PlayTests
 {
     static void Run(params string[] lines)
     {
